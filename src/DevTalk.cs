@@ -34,18 +34,14 @@ public class DevTalk : MonoBehaviour
         Dev.SetActive(false);
     }
 
-    /// <summary>
-    /// Every entry by the player starts another Convo chain, so re-entering runs chains side by
-    /// side.
-    /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.GetComponent<PlayerMovement>())
         {
             inRange = true;
-            convoStart = true;
-            if (convoStart == true)
+            if (convoStart == false)
             {
+                convoStart = true;
                 StartCoroutine(Convo());
                 textBgGO.SetActive(true);
                 textMeshGO.SetActive(true);
@@ -77,10 +73,13 @@ public class DevTalk : MonoBehaviour
         // Wait grows with the width of the current line, e.g. width 4 gives 6 seconds; the first
         // wait is zero since textSizeX starts at 0.
         yield return new WaitForSeconds(textSizeX * 1.5f);
+        if (sentenceNumber == sentences.Length - 1)
+        {
+            yield break;
+        }
         sentenceNumber++;
         Setup(sentences[sentenceNumber]);
-        // The coroutine restarts itself, so it never stops on its own and needs more than 12
-        // sentences to avoid running past the array.
+        // The coroutine restarts itself until the last sentence.
         StartCoroutine(Convo());
     }
 

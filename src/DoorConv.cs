@@ -93,8 +93,20 @@ public class DoorConv : MonoBehaviour
         // waitTIme is set each frame in Update: 3 seconds per line normally, 6 seconds after
         // sentences 3 and 6.
         yield return new WaitForSeconds(3* waitTIme);
+        if (sentenceNumber == sentences.Length - 1)
+        {
+            yield break;
+        }
         sentenceNumber++;
         Setup(sentences[sentenceNumber]);
+        if (sentenceNumber == 6)
+        {
+            locked.Play();
+        }
+        if (sentenceNumber == 12)
+        {
+            StartCoroutine(Spawn());
+        }
         StartCoroutine(Convo());
     }
 
@@ -106,18 +118,14 @@ public class DoorConv : MonoBehaviour
         else if (sentenceNumber == 6)
         {
             waitTIme = 2f;
-            // Runs every frame while sentence 6 is shown, so Play restarts the sound each frame.
-            locked.Play();
         }
         else
         { waitTIme = 1f; }
 
-        // Once past sentence 11 this runs every frame, starting a new Spawn coroutine each time.
         if (sentenceNumber > 11)
         {
             textBgGO.SetActive(false);
             textMeshGO.SetActive(false);
-            StartCoroutine(Spawn());
         }
     }
 

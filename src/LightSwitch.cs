@@ -52,9 +52,7 @@ public class LightSwitch : MonoBehaviour
                 {
                     gameObject.SetActive(true);
                     activated = true;
-                    // The sound named off plays when the object is turned on, and the reverse
-                    // below.
-                    audioOff.Play();
+                    audioOn.Play();
                 }
             }
             else if (activated == true)
@@ -63,7 +61,7 @@ public class LightSwitch : MonoBehaviour
                 {
                     gameObject.SetActive(false);
                     activated = false;
-                    audioOn.Play();
+                    audioOff.Play();
                 }
             }
         }
