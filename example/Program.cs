@@ -39,7 +39,6 @@ public static class Program
 
     static void Run(string[] word)
     {
-        var target = GameObject.Find(word[1]);
         switch (word[0])
         {
             case "down":
@@ -50,13 +49,14 @@ public static class Program
                 break;
             case "enter":
             case "exit":
+                var target = GameObject.Find(word[1]);
                 var by = GameObject.Find(word.Length > 2 ? word[2] : "Player");
                 var message = word[0] == "enter" ? "OnTriggerEnter2D" : "OnTriggerExit2D";
                 target.SendMessage(message, by.GetComponent<Collider2D>());
                 by.SendMessage(message, target.GetComponent<Collider2D>());
                 break;
             case "send":
-                target.SendMessage(word[2], word.Length > 3 ? Number(word[3]) : null);
+                GameObject.Find(word[1]).SendMessage(word[2], word.Length > 3 ? Number(word[3]) : null);
                 break;
         }
         Engine.Run(word[0] == "wait" ? Number(word[1]) : 0.02f);
