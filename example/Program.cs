@@ -109,7 +109,7 @@ public static class Program
         Bubble("Tv", out _, out tv.textBg, out _, out tv.textMesh);
         tv.sentences = Lines("News", 5);
         tv.sentenceAudio = Clips(tv.sentences);
-        tv.totalSentences = 5;
+        tv.totalSentences = tv.sentences.Length;
         tv.audioSource = Sound(tvObject, "news");
         tv.tvStaticNoise = Sound(tvObject, "static");
         tv.tvAnimator = tvObject.AddComponent<Animator>();
@@ -120,7 +120,7 @@ public static class Program
         Bubble("Radio", out _, out radio.textBg, out _, out radio.textMesh);
         radio.sentences = Lines("Radio news", 4);
         radio.sentenceAudio = Clips(radio.sentences);
-        radio.totalSentences = 4;
+        radio.totalSentences = radio.sentences.Length;
         radio.audioSource = Sound(radioObject, "radio news");
         radio.radiostatic = Sound(radioObject, "radio static");
         radio.music1 = Sound(radioObject, "music 1");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -19,9 +20,9 @@ public class JobTests
         var output = new StringWriter();
         Console.SetOut(output);
         Program.Play(new StringReader(commands));
-        return output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)
-            .Select(line => line.Split(' ', 2)[1].Split(": ", 2).Prepend(line.Split(' ')[0]).ToArray())
-            .Select(part => new Line(double.Parse(part[0], CultureInfo.InvariantCulture), part[1], part[2])).ToArray();
+        return output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(line => new Line(
+            double.Parse(line[..line.IndexOf(' ')], CultureInfo.InvariantCulture),
+            line[(line.IndexOf(' ') + 1)..line.IndexOf(": ")], line[(line.IndexOf(": ") + 2)..])).ToArray();
     }
 
     static Line[] Level(string commands)
@@ -29,14 +30,19 @@ public class JobTests
         return Play("send Menu StartGame\n" + commands);
     }
 
+    static IEnumerable<Line> By(Line[] lines, string who, string start)
+    {
+        return lines.Where(line => line.who == who && line.what.StartsWith(start));
+    }
+
     static string[] Said(Line[] lines, string who, string start = "")
     {
-        return lines.Where(line => line.who == who && line.what.StartsWith(start)).Select(line => line.what).ToArray();
+        return By(lines, who, start).Select(line => line.what).ToArray();
     }
 
     static double[] Times(Line[] lines, string who, string start)
     {
-        return lines.Where(line => line.who == who && line.what.StartsWith(start)).Select(line => line.time).ToArray();
+        return By(lines, who, start).Select(line => line.time).ToArray();
     }
 
     /// <summary>
