@@ -16,6 +16,7 @@ public class DoorConv : MonoBehaviour
     public bool inRange;
     public bool convoStarted;
     public bool convoCanStart;
+    public bool convoBegun;
     public int sentenceNumber;
     public float waitTIme;
     public GameObject textBgGO;
@@ -46,10 +47,11 @@ public class DoorConv : MonoBehaviour
         {
             convoStarted = true;
             inRange = true;
-            // The conversation only starts once convoCanStart is set, which happens after the
-            // first 60-second wait in Knock.
-            if (convoCanStart == true && convoStarted == true)
+            // The conversation starts once, after convoCanStart is set by the first 60-second
+            // wait in Knock.
+            if (convoCanStart == true && convoBegun == false)
             {
+                convoBegun = true;
                 StartCoroutine(Convo());
                 textBgGO.SetActive(true);
                 textMeshGO.SetActive(true);

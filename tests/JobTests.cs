@@ -173,7 +173,7 @@ public class JobTests
     {
         Assert.Equal(new[] { 60.02, 120.02 }, Times(Level("wait 121"), "Door", "plays knock"));
 
-        var lines = Level("wait 61\nenter Door\nwait 60");
+        var lines = Level("wait 61\nenter Door\nwait 5\nexit Door\nenter Door\nwait 55");
         Assert.Equal(Enumerable.Range(1, 12).Select(number => "text \"Door line " + number + "\""), Said(lines, "DoorText", "text"));
         Gaps(new[] { 3.0, 3, 3, 6, 3, 3, 6, 3, 3, 3, 3 }, lines, "DoorText", "text");
         Assert.Equal(new[] { "plays knock", "plays locked", "plays psst" }, Said(lines, "Door"));
